@@ -132,6 +132,7 @@ namespace Obrabex.Library.Control
             this.Controls.Add(this.pnlTitle);
             this.FormBorderStyle = FormBorderStyle.None;
             this.Name = "BasePopupFrm";
+            this.StartPosition = FormStartPosition.Manual;
             this.Text = "BasePopupFrm";
             this.Load += new EventHandler(this.BasePopupFrm_Load);
             this.pnlTitle.ResumeLayout(false);
@@ -144,11 +145,14 @@ namespace Obrabex.Library.Control
         public decimal PopupTime
         {
             get { return popupTime; }
-            // Only the stored value changes here. moveHeight is worked out once in the
-            // constructor, so a later change does not alter the step size. With the default Timer
-            // interval of 100 ms and a 2000 ms PopupTime, there are 20 ticks; a 1040 px working
-            // area then gives 52 px per tick.
-            set { popupTime = value; }
+            // moveHeight is worked out again from the new time, as in the constructor. With the
+            // default Timer interval of 100 ms and a 2000 ms PopupTime, there are 20 ticks; a
+            // 1040 px working area then gives 52 px per tick.
+            set
+            {
+                popupTime = value;
+                moveHeight = Screen.GetWorkingArea(this).Height / (popupTime / timPopup.Interval);
+            }
         }
 
         [Browsable(true)]
