@@ -149,6 +149,7 @@ namespace Obrabex.Library.Control
             uiHandler -= new UiHandler(ShowText);
             uiHandler += new FormMask.UiHandler(FormMask.ShowText);
             formMask.Size = form.ClientSize;
+            AdjustLoacation(form, null);
             formMask.Show(form);
             formMask.BringToFront();
             form.SizeChanged -= new EventHandler(form_SizeChanged);
@@ -232,6 +233,9 @@ namespace Obrabex.Library.Control
             if (formMask != null)
             {
                 formMask.labelMsg.Text = msg;
+                // A whole-form mask has no control: the label keeps its place under pbLoading.
+                if (formMask.showCtr == null)
+                    return;
                 int width = 0;
                 int height = 0;
                 // When the label is narrower than the control, it is centred over it. For example,
