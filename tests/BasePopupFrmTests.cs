@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Obrabex.Library.Control;
 using Xunit;
 
 namespace Obrabex.Library.Control.Tests

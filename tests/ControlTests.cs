@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.Windows.Forms;
-using Obrabex.Library.Control;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
