@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -50,19 +51,24 @@ namespace Obrabex.Library.Control
             //创建路径
             GraphicsPath p = DrawRoundRect(1, 1, Width - 2, height, height);
             //绘制背景
-            g.FillPath(new SolidBrush(BackColor), p);
+            brush = new SolidBrush(BackColor);
+            g.FillPath(brush, p);
+            brush.Dispose();
+            p.Dispose();
 
             //绘制真正进度的长度，-2是为了让前端那条细线显示出来，现在看起来是直排，是因为高度太低了，如果高度高点看起来就不直了
-            int progressWidth = (int)(Width * ((double)Value / (double)Maximum)) - 4;
+            int progressWidth = (int)(Width * ((double)(Value - Minimum) / (double)(Maximum - Minimum))) - 4;
             //小于等于0，就不绘制了，不然会报异常
             if (progressWidth > 2)
             {
-                // progressWidth is above 2 here, so this path keeps a positive width. For example,
-                // with Width 200, Value 50 and Maximum 100, progressWidth is 96 and the fill path
-                // is 94.
-                GraphicsPath p1 = DrawRoundRect(1, 1, progressWidth - 2, height, height);
+                // The fill's right edge never comes closer to its left than one round end, so at
+                // low progress the fill is a circle. For example, with Width 200, Value 50 and
+                // Maximum 100, progressWidth is 96 and the fill path is 94.
+                GraphicsPath p1 = DrawRoundRect(1, 1, Math.Max(progressWidth - 2, height + 1), height, height);
                 brush = new SolidBrush(ForeColor);//进度条的颜色
                 e.Graphics.FillPath(brush, p1);
+                brush.Dispose();
+                p1.Dispose();
             }
         }
 
@@ -105,7 +111,7 @@ namespace Obrabex.Library.Control
             gp.AddArc(x, y, radius, radius, 180, 90);
             // Here the straight right edge sits at x + width, so this path treats width as a size.
             gp.AddLine(width + x, y, width + x, height + y);
-            gp.AddArc(x, height - radius, radius, radius, 90, 90);
+            gp.AddArc(x, y + height - radius, radius, radius, 90, 90);
             gp.CloseAllFigures();
             return gp;
         }

@@ -60,6 +60,11 @@ namespace Obrabex.Library.Control.Tests
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(50, 8).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(150, 8).ToArgb());
                 Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(0, 0).ToArgb());
+
+                // A fill narrower than the bar's height stays inside its round left end.
+                bar.Value = 5;
+                bar.DrawToBitmap(bmp, new Rectangle(0, 0, 200, 20));
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel(0, 2).ToArgb());
             }
         }
 
