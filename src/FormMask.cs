@@ -218,7 +218,7 @@ namespace Obrabex.Library.Control
                     formMask.masklocation = new Point(rect.X, rect.Y);
                     // A hole is cut in the mask so the control stays visible and can still be
                     // clicked.
-                    region.Exclude(new Region(rect));
+                    region.Exclude(rect);
                     formMask.Region = region;
                 }
             }
