@@ -252,9 +252,9 @@ namespace Obrabex.Library.Control
             // If the next step would pass the resting top edge, the form snaps to it and the timer
             // stops. For example, with a 1040 px area and a 200 px form, it rests at Y = 840.
             // Convert.ToInt32 rounds the decimal step to a whole pixel.
-            if ((Location.Y - moveHeight) < (Screen.GetWorkingArea(this).Height - Height))
+            if ((Location.Y - moveHeight) < (Screen.GetWorkingArea(this).Bottom - Height))
             {
-                Location = new Point(Location.X, Screen.GetWorkingArea(this).Height - Height);
+                Location = new Point(Location.X, Screen.GetWorkingArea(this).Bottom - Height);
                 timPopup.Stop();
             }
             else
@@ -266,11 +266,11 @@ namespace Obrabex.Library.Control
         /// </summary>
         private void DownMethod()
         {
-            if ((Location.Y + moveHeight) > Screen.GetWorkingArea(this).Height)
+            if ((Location.Y + moveHeight) > Screen.GetWorkingArea(this).Bottom)
             {
                 // The form is parked 5 px below the working area before closing. Close on a form
                 // shown with Show disposes it, so it cannot be popped up again.
-                Location = new Point(Location.X, Screen.GetWorkingArea(this).Height + 5);
+                Location = new Point(Location.X, Screen.GetWorkingArea(this).Bottom + 5);
                 timPopup.Stop();
                 Close();
             }
@@ -285,8 +285,8 @@ namespace Obrabex.Library.Control
         {
             // The right edge lines up with the working area, and the top sits at its bottom, so
             // the form starts just out of view.
-            Location = new Point(Screen.GetWorkingArea(this).Width - Width,
-                Screen.GetWorkingArea(this).Height);
+            Location = new Point(Screen.GetWorkingArea(this).Right - Width,
+                Screen.GetWorkingArea(this).Bottom);
         }
 
         private void timPopup_Tick(object sender, EventArgs e)
