@@ -124,7 +124,7 @@ namespace Obrabex.Library.Control
             formMask.BringToFront();
             formMask.Size = form.ClientSize;
             formMask.showCtr = ctl;
-            AdjustLoacation(form, ctl);
+            AdjustLocation(form, ctl);
             // Showing with an owner keeps the mask above the form and lets it follow the form when
             // minimised.
             formMask.Show(form);
@@ -149,7 +149,7 @@ namespace Obrabex.Library.Control
             uiHandler -= new UiHandler(ShowText);
             uiHandler += new FormMask.UiHandler(FormMask.ShowText);
             formMask.Size = form.ClientSize;
-            AdjustLoacation(form, null);
+            AdjustLocation(form, null);
             formMask.Show(form);
             formMask.BringToFront();
             form.SizeChanged -= new EventHandler(form_SizeChanged);
@@ -166,7 +166,7 @@ namespace Obrabex.Library.Control
             // The mask follows the owner's visibility, size and position.
             formMask.Visible = form.Visible;
             formMask.Size = form.ClientSize;
-            AdjustLoacation(form, formMask.showCtr);
+            AdjustLocation(form, formMask.showCtr);
         }
 
         /// <summary>
@@ -201,7 +201,7 @@ namespace Obrabex.Library.Control
         /// </summary>
         /// <param name="form"></param>
         /// <param name="ctl"></param>
-        private static void AdjustLoacation(Form form, System.Windows.Forms.Control ctl)
+        private static void AdjustLocation(Form form, System.Windows.Forms.Control ctl)
         {
             if (formMask != null)
             {
