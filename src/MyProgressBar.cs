@@ -57,7 +57,7 @@ namespace Obrabex.Library.Control
             p.Dispose();
 
             //绘制真正进度的长度，-2是为了让前端那条细线显示出来，现在看起来是直排，是因为高度太低了，如果高度高点看起来就不直了
-            int progressWidth = (int)(Width * ((double)(Value - Minimum) / (double)(Maximum - Minimum))) - 4;
+            int progressWidth = (int)(Width * ((double)(Value - Minimum) / (Maximum - Minimum))) - 4;
             //小于等于0，就不绘制了，不然会报异常
             if (progressWidth > 2)
             {
